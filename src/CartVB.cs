@@ -143,7 +143,7 @@ try{
 		OleDbDataReader dr=myCommand.ExecuteReader(CommandBehavior.SingleRow);
 
 		// Return the Cost
-		if(dr.Read())
+		if(dr.Read() && dr["num"]!=DBNull.Value)
 			myCost=Convert.ToDecimal(dr["num"]);
 
 }
