@@ -24,7 +24,7 @@ cmdString+="And ShoppingCart.Cart_ID = ?";
 myCommand=new OleDbCommand(cmdString,myConnection);
 myCommand.Parameters.AddWithValue("?",Cart_ID ?? "");
 myConnection.Open();
-OleDbDataReader dr=myCommand.ExecuteReader();
+OleDbDataReader dr=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 
 // Return the DataReader
 return dr;
@@ -117,6 +117,8 @@ try{
 	OleDbDataReader dr=myCommand.ExecuteReader(CommandBehavior.SingleRow);
 if(dr.Read())
 	item_count=Convert.ToInt32(dr["num"]);
+dr.Close();
+myConnection.Close();
 
 }
 catch(Exception e){
@@ -145,6 +147,8 @@ try{
 		// Return the Cost
 		if(dr.Read() && dr["num"]!=DBNull.Value)
 			myCost=Convert.ToDecimal(dr["num"]);
+		dr.Close();
+		myConnection.Close();
 
 }
 catch(Exception e){
@@ -168,6 +172,7 @@ myCommand.Parameters.AddWithValue("?",oldCartId ?? "");
 try{
 	myConnection.Open();
 	myCommand.ExecuteNonQuery();
+	myConnection.Close();
 }
 catch(Exception e){
 	throw e;

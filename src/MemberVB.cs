@@ -81,10 +81,16 @@ myConnection.Open();
 OleDbDataReader dr=myCommand.ExecuteReader();
 
 // Return whether the ID is still free
-if(dr.Read())
-	return "0";
-else
-	return "1";
+try{
+	if(dr.Read())
+		return "0";
+	else
+		return "1";
+}
+finally{
+	dr.Close();
+	myConnection.Close();
+}
 
 }
 

@@ -34,7 +34,7 @@ cmdString+=" Group By Orders.Order_No,Orders.Order_date";
 myCommand=new OleDbCommand(cmdString,myConnection);
 myCommand.Parameters.AddWithValue("?",Customer_ID ?? "");
 myConnection.Open();
-dr=myCommand.ExecuteReader();
+dr=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 
 // Return the DataReader
 return dr;
@@ -52,7 +52,7 @@ OleDbConnection myConnection=new OleDbConnection(ConfigurationSettings.AppSettin
 OleDbCommand myCommand=new OleDbCommand("Select * From Payment",myConnection);
 
 myConnection.Open();
-OleDbDataReader dr=myCommand.ExecuteReader();
+OleDbDataReader dr=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 
 // Return the DataReader
 return dr;
@@ -116,7 +116,7 @@ myConnection.Open();
 
 OleDbDataReader dr=myCommand.ExecuteReader();
 try{
-	if(dr.Read()){
+	if(dr.Read() && dr["AllTotal"]!=DBNull.Value){
 	AllTotal=Convert.ToDecimal(dr["AllTotal"]);
 	}
 
@@ -149,9 +149,11 @@ myConnection.Open();
 
 // Execute the command
  myCommand.ExecuteNonQuery();
-myConnection.Close();
 
-int orderID=GetOrderID();
+// Read the number that this insert gave the order, on the same connection
+myCommand=new OleDbCommand("Select @@IDENTITY",myConnection);
+int orderID=Convert.ToInt32(myCommand.ExecuteScalar());
+myConnection.Close();
 
 // Insert the details of the order into the OrderList table
 PlaceOrderList(orderID,customer_ID,cart_ID);
@@ -198,6 +200,7 @@ myCommand.Parameters.AddWithValue("?",cartID ?? "");
 try{
 	myConnection.Open();
 	myCommand.ExecuteNonQuery();
+	myConnection.Close();
 }
 catch(Exception e){
 	throw e;
@@ -216,6 +219,7 @@ myCommand.Parameters.AddWithValue("?",cartID ?? "");
 try{
 		myConnection.Open();
 		myCommand.ExecuteNonQuery();
+		myConnection.Close();
 	}
 catch(Exception e){
 		throw e;

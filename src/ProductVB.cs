@@ -41,7 +41,7 @@ myCommand=new OleDbCommand("Select * From Product Where Class_No="+categoryID+""
 
 // Get the data into the DataReader
 myConnection.Open();
-OleDbDataReader dr=myCommand.ExecuteReader();
+OleDbDataReader dr=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 
 // Return the DataReader
 return dr;
@@ -60,7 +60,7 @@ myCommand=new OleDbCommand("Select * From Product Where Product_No = "+productID
 
 // Get the data into the DataReader
 myConnection.Open();
-OleDbDataReader dr=myCommand.ExecuteReader();
+OleDbDataReader dr=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 
 // Return the DataReader
 return dr;
@@ -109,7 +109,7 @@ myCommand.Parameters.AddWithValue("?","%"+searchString+"%");
 
 // Get the data into the DataReader
 myConnection.Open();
-OleDbDataReader dr=myCommand.ExecuteReader();
+OleDbDataReader dr=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 
 // Return the DataReader
 return dr;

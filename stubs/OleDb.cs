@@ -53,11 +53,13 @@ this.cmdString=cmdString;
 this.connection=connection;
 }
 
-// Access's "Select top N ..." is SQLite's "Select ... LIMIT N"
+// Access's "Select top N ..." is SQLite's "Select ... LIMIT N", and its @@IDENTITY, the number that the
+// connection's last insert gave, is SQLite's last_insert_rowid()
 internal static SqliteCommand ToSqlite(string cmdString,OleDbConnection connection,List<object> values){
 Match m=top.Match(cmdString);
 if(m.Success)
 	cmdString="Select "+m.Groups[2].Value+" LIMIT "+m.Groups[1].Value;
+cmdString=cmdString.Replace("@@IDENTITY","last_insert_rowid()");
 
 SqliteCommand command=new SqliteCommand(cmdString,connection.sqlite);
 foreach(object value in values)
@@ -69,20 +71,31 @@ public OleDbDataReader ExecuteReader(){
 return ExecuteReader(CommandBehavior.Default);
 }
 
+// Each SQLite command is disposed when it is done: while one is left, SQLite keeps the database open
+// after the connection's Close, which the Access provider does not
 public OleDbDataReader ExecuteReader(CommandBehavior behavior){
-return new OleDbDataReader(ToSqlite(cmdString,connection,Parameters.values).ExecuteReader(behavior));
+SqliteCommand command=ToSqlite(cmdString,connection,Parameters.values);
+return new OleDbDataReader(command,command.ExecuteReader(behavior));
 }
 
 public int ExecuteNonQuery(){
-return ToSqlite(cmdString,connection,Parameters.values).ExecuteNonQuery();
+using(SqliteCommand command=ToSqlite(cmdString,connection,Parameters.values))
+	return command.ExecuteNonQuery();
+}
+
+public object ExecuteScalar(){
+using(SqliteCommand command=ToSqlite(cmdString,connection,Parameters.values))
+	return command.ExecuteScalar();
 }
 }
 
 public class OleDbDataReader
 {
+SqliteCommand command;
 SqliteDataReader reader;
 
-internal OleDbDataReader(SqliteDataReader reader){
+internal OleDbDataReader(SqliteCommand command,SqliteDataReader reader){
+this.command=command;
 this.reader=reader;
 }
 
@@ -96,19 +109,23 @@ get { return reader[name]; }
 
 public void Close(){
 reader.Close();
+command.Dispose();
 }
 }
 
 public class OleDbDataAdapter
 {
-SqliteDataAdapter adapter;
+string cmdString;
+OleDbConnection connection;
 
 public OleDbDataAdapter(string cmdString,OleDbConnection connection){
-adapter=new SqliteDataAdapter(OleDbCommand.ToSqlite(cmdString,connection,new List<object>()));
+this.cmdString=cmdString;
+this.connection=connection;
 }
 
 public int Fill(DataSet dataSet,string srcTable){
-return adapter.Fill(dataSet,srcTable);
+using(SqliteCommand command=OleDbCommand.ToSqlite(cmdString,connection,new List<object>()))
+	return new SqliteDataAdapter(command).Fill(dataSet,srcTable);
 }
 }
 }

@@ -27,6 +27,7 @@ Assert.Equal(new object[] { 2L,"ASP.NET Pages",1L,2L,520m },
 Assert.Equal(1040m,Convert.ToDecimal(dr["ExtendedAmount"]));
 Assert.False(dr.Read());
 dr.Close();
+CatalogueTests.LeavesNoConnectionOpen(()=>cart.GetItems(cartId).Close());
 }
 
 [Fact]
@@ -52,6 +53,7 @@ cart.AddItem(cartId,1,1);
 cart.AddItem(cartId,1,1);
 cart.AddItem(cartId,5,1);
 Assert.Equal(2,cart.GetItemCount(cartId));
+CatalogueTests.LeavesNoConnectionOpen(()=>cart.GetItemCount(cartId));
 }
 
 [Fact]
@@ -61,6 +63,7 @@ cart.AddItem(cartId,1,1);
 cart.AddItem(cartId,1,1);
 cart.AddItem(cartId,5,1);
 Assert.Equal(450m*2+280m,cart.GetTotal(cartId));
+CatalogueTests.LeavesNoConnectionOpen(()=>cart.GetTotal(cartId));
 }
 
 [Fact]
@@ -70,6 +73,7 @@ cart.AddItem(cartId,6,1);
 cart.MigrateCart(cartId,memberCart);
 Assert.Equal(new object[] { 6L },CatalogueTests.Column(cart.GetItems(memberCart),"Product_No"));
 Assert.Equal(0,cart.GetItemCount(cartId));
+CatalogueTests.LeavesNoConnectionOpen(()=>cart.MigrateCart(memberCart,cartId));
 }
 }
 }

@@ -2,10 +2,11 @@ extern alias lib;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using OleDbDataReader=lib::System.Data.OleDb.OleDbDataReader;
 using Xunit;
 
-// The tests share one database, and OrderVB.GetOrderID reads the last order: one test at a time
+// The tests share one database and count the files that the process holds open: one test at a time
 [assembly: CollectionBehavior(DisableTestParallelization=true)]
 
 namespace EComNet.Tests {
@@ -21,6 +22,16 @@ dr.Close();
 return values;
 }
 
+// Runs a job as a page would, and checks that it leaves no connection open: each holds files of the database
+internal static void LeavesNoConnectionOpen(Action job){
+// What earlier steps left to the collector is finalized first, so that only the job can change the count
+GC.Collect();
+GC.WaitForPendingFinalizers();
+int files=Directory.GetFileSystemEntries("/proc/self/fd").Length;
+job();
+Assert.Equal(files,Directory.GetFileSystemEntries("/proc/self/fd").Length);
+}
+
 [Fact]
 public void GetClassListsEveryCategory(){
 DataTable classes=new ProductVB().GetClass().Tables["ClassList"];
@@ -32,6 +43,7 @@ Assert.Equal(2,classes.Rows.Count);
 public void GetProductsReadsOneCategoryAndNoneForAnUnknownOne(){
 Assert.Equal(new object[] { 4L,5L,6L },Column(new ProductVB().GetProducts(2),"Product_No"));
 Assert.Empty(Column(new ProductVB().GetProducts(99),"Product_No"));
+LeavesNoConnectionOpen(()=>Column(new ProductVB().GetProducts(2),"Product_No"));
 }
 
 [Fact]
@@ -42,6 +54,7 @@ Assert.Equal("Piano Works",dr["Product_Name"]);
 Assert.Equal(300m,dr["Product_Price"]);
 Assert.False(dr.Read());
 dr.Close();
+LeavesNoConnectionOpen(()=>new ProductVB().GetProductDetails(4).Close());
 }
 
 [Fact]
@@ -66,6 +79,7 @@ ProductVB products=new ProductVB();
 Assert.Equal(new object[] { 5L },Column(products.SearchProductDescriptions("Jazz"),"Product_No"));
 Assert.Equal(new object[] { 6L },Column(products.SearchProductDescriptions("hills"),"Product_No"));
 Assert.Empty(Column(products.SearchProductDescriptions("no such thing"),"Product_No"));
+LeavesNoConnectionOpen(()=>Column(products.SearchProductDescriptions("Jazz"),"Product_No"));
 }
 }
 }

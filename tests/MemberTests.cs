@@ -29,6 +29,7 @@ public void CheckIDIsOneForAFreeIdAndZeroForATakenOne(){
 Assert.Equal("1",members.CheckID(userId));
 Register();
 Assert.Equal("0",members.CheckID(userId));
+CatalogueTests.LeavesNoConnectionOpen(()=>members.CheckID(userId));
 }
 
 [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace EComNet.Tests {
@@ -20,6 +21,7 @@ return orders.PlaceOrder(customerId,cartId,2,1);
 [Fact]
 public void GetPaymentReadsEveryOption(){
 Assert.Equal(new object[] { "Credit card","Cash on delivery","Bank transfer" },CatalogueTests.Column(orders.GetPayment(),"Payment_Name"));
+CatalogueTests.LeavesNoConnectionOpen(()=>orders.GetPayment().Close());
 }
 
 [Fact]
@@ -36,6 +38,17 @@ OrderDetails details=orders.GetOrderDetails(orderNo);
 Assert.Equal(DateTime.Today,details.OrderDate.Date);
 DataRow line=details.OrderItems.Tables["Details"].Rows[0];
 Assert.Equal(new object[] { 2L,520m,2L },new object[] { line["Product_No"],line["Product_Price"],line["Product_Qty"] });
+CatalogueTests.LeavesNoConnectionOpen(()=>Order(1));
+}
+
+[Fact]
+public void PlaceOrderGivesCustomersOrderingAtOnceEachTheirOwnOrder(){
+// Many customers order at the same moment: each must get back the number of their own order
+Parallel.For(0,300,i=>{
+	OrderTests customer=new OrderTests();
+	int orderNo=customer.Order(1);
+	Assert.Equal(new object[] { (long)orderNo },CatalogueTests.Column(orders.GetCustomerOrders(customer.customerId),"Order_No"));
+});
 }
 
 [Fact]
@@ -50,10 +63,12 @@ Assert.True(dr.Read());
 Assert.Equal(new object[] { (long)second,580m },new object[] { dr["Order_No"],Convert.ToDecimal(dr["OrderTotal"]) });
 Assert.False(dr.Read());
 dr.Close();
+CatalogueTests.LeavesNoConnectionOpen(()=>orders.GetCustomerOrders(customerId).Close());
 }
 
 [Fact]
 public void GetOrderDetailsGivesDateTotalAndLines(){
+Assert.Equal(0m,orders.GetOrderDetails(Order()).OrderTotal);
 int orderNo=Order(6,4,4);
 OrderDetails details=orders.GetOrderDetails(orderNo);
 Assert.Equal(DateTime.Today,details.OrderDate.Date);
