@@ -13,11 +13,11 @@ public class MemberVB
 
 //Adds a Member to the system
 public string AddMember(string fullName,string userID,string password,string sex,string Birthday,string Tel,string Address,string Email){
-int myCustomerID=0;
+int myCustomerCode=0;
 
 byte[] randomBytes=new byte[4];
 new RNGCryptoServiceProvider().GetBytes(randomBytes);
-myCustomerID=10000000+(int)(BitConverter.ToUInt32(randomBytes,0)%90000000);
+myCustomerCode=10000000+(int)(BitConverter.ToUInt32(randomBytes,0)%90000000);
 // Connect with the database
 OleDbConnection myConnection=new OleDbConnection(ConfigurationSettings.AppSettings["DSN"]);
 
@@ -38,7 +38,7 @@ myCommand.Parameters.AddWithValue("?",Birthday ?? "");
 myCommand.Parameters.AddWithValue("?",Tel ?? "");
 myCommand.Parameters.AddWithValue("?",Address ?? "");
 myCommand.Parameters.AddWithValue("?",Email ?? "");
-myCommand.Parameters.AddWithValue("?",myCustomerID.ToString());
+myCommand.Parameters.AddWithValue("?",myCustomerCode.ToString());
 
 myConnection.Open();
 
@@ -46,12 +46,12 @@ myConnection.Open();
  myCommand.ExecuteNonQuery();
 
 try{
-	MailMessage moy99 = new MailMessage();
-	moy99.To =Email;// 這裡輸入要寄的人
-    moy99.From = "noreply@shop.example";// 這裡填寄件人
-    moy99.Subject = "啟動碼"; // 主旨
-    moy99.Body = myCustomerID.ToString();// 內容
-    SmtpMail.Send(moy99);// 寄出 mail
+	MailMessage myMail = new MailMessage();
+	myMail.To =Email;// 這裡輸入要寄的人
+    myMail.From = "noreply@shop.example";// 這裡填寄件人
+    myMail.Subject = "啟動碼"; // 主旨
+    myMail.Body = myCustomerCode.ToString();// 內容
+    SmtpMail.Send(myMail);// 寄出 mail
 }
 finally{
 	myConnection.Close();
