@@ -1,6 +1,6 @@
 // Stand-in for the Access OLE DB provider (System.Data.OleDb), which Mono does not implement.
 // It holds only the members that src/ calls and hands the Access SQL of src/, unchanged but for
-// "Select top N", to SQLite through Mono.Data.Sqlite, on the file that "Data Source=" in the DSN names.
+// "Select top N" and @@IDENTITY, to SQLite through Mono.Data.Sqlite, on the file that "Data Source=" in the DSN names.
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Text.RegularExpressions;
